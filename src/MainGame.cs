@@ -46,13 +46,12 @@ public class MainGame : MonoBehaviour
     //while allowing the game to update the UI
     void Update()
     {
-        // GetKey fires on every frame the key is held, so R reloads the scene repeatedly for as
-        // long as it is held.
-        if (Input.GetKey("r") || Input.GetMouseButtonDown(1))
+        // GetKeyDown fires once a press, so holding R reloads the scene once.
+        if (Input.GetKeyDown("r") || Input.GetMouseButtonDown(1))
         {
             RestartGame();
         }
-        if (Input.GetKey("p") || (Input.GetMouseButtonDown(0) && !startScreen.GetComponent<Canvas>().enabled && 
+        if (Input.GetKeyDown("p") || (Input.GetMouseButtonDown(0) && !startScreen.GetComponent<Canvas>().enabled && 
                                   Input.GetMouseButtonDown(0) && !gameOverScreen.GetComponent<Canvas>().enabled))
         {
             // Pausing freezes physics and Time.time; the controls text is shown only while paused.
@@ -114,6 +113,7 @@ public class MainGame : MonoBehaviour
     public void RestartGame()
     {
         stopWatch = 0;
+        Time.timeScale = 1;
         // Reloading the scene resets every field to its initial value.
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }

@@ -143,7 +143,7 @@ public class GameTests
     [Fact]
     public void PPausesAndResumes()
     {
-        string seen = Play("start", "p");
+        string seen = Play("start", "p", "p");
         Assert.Contains("controls: shown | paused", seen);
         string paused = Play("wait 1", "hit Grey1");
         Assert.Equal(Read(seen, "Time: "), Read(paused, "Time: "));
@@ -164,8 +164,9 @@ public class GameTests
     [InlineData("mouse1")]
     public void RestartReloadsTheScene(string input)
     {
-        string seen = Play("start", "hit Grey1", input);
+        string seen = Play("start", "hit Grey1", "p", input);
         Assert.StartsWith("Score: 0 /", seen);
+        Assert.Contains("running", seen);
         Assert.Contains("screens: StartScreen |", seen);
         Assert.Contains("blocks: 6", seen);
     }

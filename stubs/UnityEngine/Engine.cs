@@ -10,11 +10,12 @@ namespace UnityEngine
 {
     public static class Input
     {
-        internal static ICollection<string> keys;
+        internal static ICollection<string> keys = new string[0], held;
         internal static ICollection<int> buttons;
         internal static float horizontal;
 
         public static bool GetKey(string name) => keys.Contains(name);
+        public static bool GetKeyDown(string name) => keys.Contains(name) && !held.Contains(name);
         public static bool GetMouseButtonDown(int button) => buttons.Contains(button);
         public static float GetAxis(string axisName) => axisName == "Horizontal" ? horizontal : 0;
     }
@@ -38,6 +39,7 @@ namespace UnityEngine
         public static bool Frame(ICollection<string> keys, ICollection<int> buttons, float horizontal,
             IEnumerable<Collision2D> collisions, Action clicks)
         {
+            Input.held = Input.keys;
             Input.keys = keys;
             Input.buttons = buttons;
             Input.horizontal = horizontal;
