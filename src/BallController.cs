@@ -188,6 +188,7 @@ public class BallController : MonoBehaviour
     public void PlayImpactSound(float time)
     {
         impactSound.Play();
+        CancelInvoke("StopImpactSound");
         // Cuts the clip short after the given delay, so only its opening plays.
         Invoke("StopImpactSound", time);
     }

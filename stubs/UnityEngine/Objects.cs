@@ -87,5 +87,6 @@ namespace UnityEngine
 
         // Calls the named method once that much scaled time has passed
         public void Invoke(string methodName, float time) => PlayerLoop.invokes.Add((this, methodName, Time.time + time));
+        public void CancelInvoke(string methodName) => PlayerLoop.invokes.RemoveAll(i => i.behaviour == this && i.methodName == methodName);
     }
 }
