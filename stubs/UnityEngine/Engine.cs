@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static ICollection<int> buttons;
         internal static float horizontal;
 
-        public static bool GetKey(string name) => keys.Contains(name);
         public static bool GetKeyDown(string name) => keys.Contains(name) && !held.Contains(name);
         public static bool GetMouseButtonDown(int button) => buttons.Contains(button);
         public static float GetAxis(string axisName) => axisName == "Horizontal" ? horizontal : 0;
