@@ -33,8 +33,8 @@ public class MainGame : MonoBehaviour
         ballController = GameObject.Find("Ball").GetComponent<BallController>();
         player = GameObject.Find("Paddle").GetComponent<Player>();
 
-        gameOverScreen.GetComponent<Canvas>().enabled = false;
-        victoryScreen.GetComponent<Canvas>().enabled = false;
+        gameOverScreen.enabled = false;
+        victoryScreen.enabled = false;
         finalScoreText.gameObject.SetActive(false);
         victoryText.gameObject.SetActive(false);
 
@@ -51,8 +51,8 @@ public class MainGame : MonoBehaviour
         {
             RestartGame();
         }
-        if (Input.GetKeyDown("p") || (Input.GetMouseButtonDown(0) && !startScreen.GetComponent<Canvas>().enabled && 
-                                  Input.GetMouseButtonDown(0) && !gameOverScreen.GetComponent<Canvas>().enabled))
+        if (Input.GetKeyDown("p") || (Input.GetMouseButtonDown(0) && !startScreen.enabled && 
+                                  Input.GetMouseButtonDown(0) && !gameOverScreen.enabled))
         {
             // Pausing freezes physics and Time.time; the controls text is shown only while paused.
             if (Time.timeScale == 1)
@@ -67,8 +67,8 @@ public class MainGame : MonoBehaviour
         }
 
         //allow the game to keep track of time
-        if (!startScreen.GetComponent<Canvas>().enabled && !gameOverScreen.GetComponent<Canvas>().enabled
-            && !victoryScreen.GetComponent<Canvas>().enabled)
+        if (!startScreen.enabled && !gameOverScreen.enabled
+            && !victoryScreen.enabled)
         {
             // The clock stops once any start, game-over or victory screen is shown, so the final
             // time stays fixed.
@@ -86,7 +86,7 @@ public class MainGame : MonoBehaviour
             // Setting wonGame stops a later fall through the bottom wall from showing the
             // game-over screen.
             wonGame = true;
-            victoryScreen.GetComponent<Canvas>().enabled = true;
+            victoryScreen.enabled = true;
             finalScoreText.gameObject.SetActive(true);
             victoryText.gameObject.SetActive(true);
         }
@@ -101,7 +101,7 @@ public class MainGame : MonoBehaviour
     //start the game and the ball and paddle
     public void StartGame()
     {
-        startScreen.GetComponent<Canvas>().enabled = false;
+        startScreen.enabled = false;
         controls.gameObject.SetActive(false);
         ballController.StartBall();
         player.StartPaddle();

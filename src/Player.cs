@@ -34,7 +34,7 @@ public class Player : MonoBehaviour
 
         //isMoving tracks if the player is moving the paddle by comparing the paddle's last position
         //and current position
-        if (lastPosition != GetComponent<Transform>().position)
+        if (lastPosition != transform.position)
         {
             isMoving = true;
             if (speed < maxSpeed)
@@ -62,7 +62,7 @@ public class Player : MonoBehaviour
     {
         // Recorded before the move, so Update sees a change only if the paddle actually moved
         // during this step.
-        lastPosition = GetComponent<Transform>().position;
+        lastPosition = transform.position;
         Vector3 position = transform.position;
         position.x += speed * horizontal * Time.deltaTime;
         rigidbody2d.MovePosition(position);
