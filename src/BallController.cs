@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Moves the ball by setting its velocity directly every physics step, so bounces come from the
@@ -94,7 +93,6 @@ public class BallController : MonoBehaviour
         // 84 degrees from vertical.
         velocity = new Vector2(Random.Range(-10f, 10f), 
                 Random.Range(1f, 20f)).normalized;
-        velocity = velocity.normalized;
         velocity *= speed;
         rigidbody2d.velocity = velocity;
     }
